@@ -4,6 +4,7 @@ using System.Net;
 using System.Threading.Tasks;
 using System.IO.Compression;
 using System.Diagnostics;
+using System.Configuration;
 using System.Windows.Forms;
 
 namespace Updater
@@ -48,8 +49,8 @@ namespace Updater
         {
             lblStatus.Text = "Güncelleme indiriliyor...";
 
-            string installPath = @"C:\Program Files (x86)\ArenabotPRO\LormezoPRO";
-            string zipUrl = "https://downloads.example/update.zip"; 
+            string installPath = ConfigurationManager.AppSettings["installPath"] ?? @"C:\Program Files (x86)\ArenabotPRO\LormezoPRO";
+            string zipUrl = ConfigurationManager.AppSettings["zipUrl"] ?? "https://downloads.example/update.zip"; 
             string zipPath = Path.Combine(installPath, "update.zip");
 
             try
