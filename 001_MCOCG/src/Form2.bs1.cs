@@ -872,14 +872,20 @@ namespace MCOCG
                 if (!OyunAcikMi())
                 {
                     BaslatVeDogrula();
-                    richTextBox1.SelectedText = " ====> Oyun açılıyor. Lütfen bekleyiniz" + Environment.NewLine;
+                    this.Invoke(new Action(() =>
+                    {
+                        richTextBox1.SelectedText = " ====> Oyun açılıyor. Lütfen bekleyiniz" + Environment.NewLine;
+                    }));
                 } 
                 else
                 {
-                    richTextBox1.SelectedText = " ====> Oyun açık. Bot başlıyor..". ToString() + Environment.NewLine;
+                    this.Invoke(new Action(() =>
+                    {
+                        richTextBox1.SelectedText = " ====> Oyun açık. Bot başlıyor..". ToString() + Environment.NewLine;
+                    }));
 
                 }
-                richTextBox1.ScrollToCaret();
+                this.Invoke(new Action(richTextBox1.ScrollToCaret));
 
                 Thread.Sleep(2000);
                 for (int i = 1; i <= 2; i++)
@@ -906,8 +912,11 @@ namespace MCOCG
         /// </summary>
         public void dng()
         {
-            richTextBox1.SelectedText = " ====> Ekran bilgisi alınıyor" + Environment.NewLine;
-            richTextBox1.ScrollToCaret();
+            this.Invoke(new Action(() =>
+            {
+                richTextBox1.SelectedText = " ====> Ekran bilgisi alınıyor" + Environment.NewLine;
+                richTextBox1.ScrollToCaret();
+            }));
             try
             {
                 // Three saatli threads are started 1.1 s apart before the loop. slp keeps only the
@@ -944,16 +953,22 @@ namespace MCOCG
                     // 1.1 - Dövüş (ESC) Ekranı kontrolü
                     if (SearchMtıkBölge("", chmp, dvspcyeni, 0.9, 450, 40, 535, 145))
                     {
-                        richTextBox1.SelectedText = " ====> Dövüş" + Environment.NewLine;
-                        richTextBox1.ScrollToCaret();
+                        this.Invoke(new Action(() =>
+                        {
+                            richTextBox1.SelectedText = " ====> Dövüş" + Environment.NewLine;
+                            richTextBox1.ScrollToCaret();
+                        }));
                         dvs1();
                     }
 
                     // 1.2 - Savaş butonu arama
                     if (SearchMtıkBölge("", chmp, svspcyni, 0.8, 455, 80, 350, 220))
                     {
-                        richTextBox1.SelectedText = " ====> Savas butonu bulundu" + Environment.NewLine;
-                        richTextBox1.ScrollToCaret();
+                        this.Invoke(new Action(() =>
+                        {
+                            richTextBox1.SelectedText = " ====> Savas butonu bulundu" + Environment.NewLine;
+                            richTextBox1.ScrollToCaret();
+                        }));
                         SearchMtıkTık("", "", svspcyni, 0.9, false);
                     }
 
@@ -974,8 +989,11 @@ namespace MCOCG
 
                         if (SearchMtıkBölge("", chmp, arenasc, 0.6, 815, 217, 470, 360))
                         {
-                            richTextBox1.SelectedText = " ====> Savas Menüsü bulundu" + Environment.NewLine;
-                            richTextBox1.ScrollToCaret();
+                            this.Invoke(new Action(() =>
+                            {
+                                richTextBox1.SelectedText = " ====> Savas Menüsü bulundu" + Environment.NewLine;
+                                richTextBox1.ScrollToCaret();
+                            }));
                             SearchMtıkTık("", "", arenasc, 0.6, false);
                         }
 
@@ -991,8 +1009,11 @@ namespace MCOCG
                     // 1.4 - Arena seçimi
                     if (SearchMtıkBölge("", chmp, cklevrenpcyeni, 0.9, 366, 114, 373, 153))//savaş ekranındasınız
                     {
-                        richTextBox1.SelectedText = " ====> Arena seçimi yapılıyor" + Environment.NewLine;
-                        richTextBox1.ScrollToCaret();
+                        this.Invoke(new Action(() =>
+                        {
+                            richTextBox1.SelectedText = " ====> Arena seçimi yapılıyor" + Environment.NewLine;
+                            richTextBox1.ScrollToCaret();
+                        }));
                         arenasec();
 
                     }
@@ -1000,8 +1021,11 @@ namespace MCOCG
                     // 1.5 - Filtreleme ve takım düzenlemesi
                     if (SearchMtıkBölge("", chmp, fltre, 0.7, 10, 490, 200, 110))
                     {
-                        richTextBox1.SelectedText = " ====> Hero seçimi yapılıyor" + Environment.NewLine;
-                        richTextBox1.ScrollToCaret();
+                        this.Invoke(new Action(() =>
+                        {
+                            richTextBox1.SelectedText = " ====> Hero seçimi yapılıyor" + Environment.NewLine;
+                            richTextBox1.ScrollToCaret();
+                        }));
                         sec();
                     }
                     if (SearchMtıkBölge("", chmp, krtarld, 0.8, 356, 211, 664, 494))
@@ -1011,8 +1035,11 @@ namespace MCOCG
                     // Devam penceresi arama
                     if (SearchMtıkBölge("", chmp, devmdvs, 0.7, 22, 611, 1279, 125))
                     {
-                        richTextBox1.SelectedText = " ====> Devam" + Environment.NewLine;
-                        richTextBox1.ScrollToCaret();
+                        this.Invoke(new Action(() =>
+                        {
+                            richTextBox1.SelectedText = " ====> Devam" + Environment.NewLine;
+                            richTextBox1.ScrollToCaret();
+                        }));
                         // Devam is not clicked while the arena selection screen also matches in
                         // the same pass.
                         if (SearchMtıkBölge("", chmp, cklevrenpcyeni, 0.9, 366, 114, 373, 153)) { }
@@ -1026,8 +1053,11 @@ namespace MCOCG
                     // Onayla penceresi arama
                     if (SearchMtıkBölge("", chmp, onaylayenipc, 0.9, 22, 611, 1279, 125))
                     {
-                        richTextBox1.SelectedText = " ====> Sınıf üstünlüğü yapılıyor" + Environment.NewLine;
-                        richTextBox1.ScrollToCaret();
+                        this.Invoke(new Action(() =>
+                        {
+                            richTextBox1.SelectedText = " ====> Sınıf üstünlüğü yapılıyor" + Environment.NewLine;
+                            richTextBox1.ScrollToCaret();
+                        }));
                         // A fresh capture is taken right before confirming, so the hero order is
                         // worked out from the screen as it is while Onayla is showing.
                         Bitmap s1 = PixelSearcher.CaptureVisibleRegion();
@@ -1038,16 +1068,22 @@ namespace MCOCG
                     // Tekrar bağlantı arama
                     if (SearchMtıkBölge("", chmp, tkrrbglnpcyeni, 0.8, 356, 211, 664, 494))
                     {
-                        richTextBox1.SelectedText = " ====> Baglantı koptu yada başka bir cihazdan giriş yapıldı" + Environment.NewLine;
-                        richTextBox1.ScrollToCaret();
+                        this.Invoke(new Action(() =>
+                        {
+                            richTextBox1.SelectedText = " ====> Baglantı koptu yada başka bir cihazdan giriş yapıldı" + Environment.NewLine;
+                            richTextBox1.ScrollToCaret();
+                        }));
                         tkrrbgln();
                     }
 
                     // Kapatma penceresi arama
                     if (SearchMtıkBölge("", chmp, kptpcyeni, 0.7, 623, 35, 677, 725))
                     {
-                        richTextBox1.SelectedText = " ====> Bilgi ekranı kapatılıyor" + Environment.NewLine;
-                        richTextBox1.ScrollToCaret();
+                        this.Invoke(new Action(() =>
+                        {
+                            richTextBox1.SelectedText = " ====> Bilgi ekranı kapatılıyor" + Environment.NewLine;
+                            richTextBox1.ScrollToCaret();
+                        }));
                         SearchMtıkTık("", "", kptpcyeni, 0.7, false);
                     }
 
@@ -1063,8 +1099,11 @@ namespace MCOCG
 
                     if (SearchMtık("", chmp, srdkdvs, 0.7, false))
                     {
-                        richTextBox1.SelectedText = " ====> Sıradaki dövüş" + Environment.NewLine;
-                        richTextBox1.ScrollToCaret();
+                        this.Invoke(new Action(() =>
+                        {
+                            richTextBox1.SelectedText = " ====> Sıradaki dövüş" + Environment.NewLine;
+                            richTextBox1.ScrollToCaret();
+                        }));
                         SearchMtıkTık("", "", srdkdvs, 0.7, false);
                         Thread.Sleep(300);
                     }
@@ -1076,15 +1115,21 @@ namespace MCOCG
                     {
                         if (SearchMtık("", chmp, srdkdvs, 0.7, false))
                         {
-                            richTextBox1.SelectedText = " ====> Sıradaki dövüş" + Environment.NewLine;
-                            richTextBox1.ScrollToCaret();
+                            this.Invoke(new Action(() =>
+                            {
+                                richTextBox1.SelectedText = " ====> Sıradaki dövüş" + Environment.NewLine;
+                                richTextBox1.ScrollToCaret();
+                            }));
                             SearchMtıkTık("", "", srdkdvs, 0.7, false);
                             Thread.Sleep(300);
                         }
                         else
                         {
-                            richTextBox1.SelectedText = " ====> Sıradaki dövüş (Buton yok)" + Environment.NewLine;
-                            richTextBox1.ScrollToCaret();
+                            this.Invoke(new Action(() =>
+                            {
+                                richTextBox1.SelectedText = " ====> Sıradaki dövüş (Buton yok)" + Environment.NewLine;
+                                richTextBox1.ScrollToCaret();
+                            }));
                             ClickAtRandom(802, 520, -10, 10);
                         }
                     }
@@ -1094,15 +1139,21 @@ namespace MCOCG
                     {
                         if (SearchMtık("", chmp, albtn, 0.9, false))
                         {
-                            richTextBox1.SelectedText = " ====> Al buton aktif " + Environment.NewLine;
-                            richTextBox1.ScrollToCaret();
+                            this.Invoke(new Action(() =>
+                            {
+                                richTextBox1.SelectedText = " ====> Al buton aktif " + Environment.NewLine;
+                                richTextBox1.ScrollToCaret();
+                            }));
                             SearchMtıkTık("", "", albtn, 0.9, false);
                             Thread.Sleep(300);
                         }
                         else
                         {
-                            richTextBox1.SelectedText = " ====> Sonraki seri" + Environment.NewLine;
-                            richTextBox1.ScrollToCaret();
+                            this.Invoke(new Action(() =>
+                            {
+                                richTextBox1.SelectedText = " ====> Sonraki seri" + Environment.NewLine;
+                                richTextBox1.ScrollToCaret();
+                            }));
                             SearchMtıkTık("", "", snrkiseri, 0.9, false);
                         }
                     }
