@@ -70,7 +70,23 @@ namespace Updater
                 if (File.Exists(exePath2)) File.Delete(exePath2);
 
                 lblStatus.Text = "Yeni dosya çıkarılıyor...";
-                ZipFile.ExtractToDirectory(zipPath, installPath);
+                string klasör = Path.GetFullPath(installPath + Path.DirectorySeparatorChar);
+                using (ZipArchive arşiv = ZipFile.OpenRead(zipPath))
+                {
+                    foreach (ZipArchiveEntry dosya in arşiv.Entries)
+                    {
+                        string hedef = Path.GetFullPath(Path.Combine(klasör, dosya.FullName));
+                        if (!hedef.StartsWith(klasör, StringComparison.OrdinalIgnoreCase))
+                        {
+                            throw new IOException(dosya.FullName + " kurulum klasörünün dışına çıkıyor.");
+                        }
+                        Directory.CreateDirectory(Path.GetDirectoryName(hedef));
+                        if (dosya.Name != "")
+                        {
+                            dosya.ExtractToFile(hedef, true);
+                        }
+                    }
+                }
                 
                 File.Delete(zipPath); 
                 
