@@ -88,13 +88,9 @@ namespace Tests
             Tıkla("button2");
         }
 
-        [Fact]
-        public void Baslat_eksik_galibiyet_sayisini_kutuyla_sorar()
+        /// <summary>Clicks Start, closes the message box it shows and returns its text.</summary>
+        string BaşlatKutusu()
         {
-            Yaz("comboBox7", "0");
-            Yaz("comboBox10", "0");
-            Seç("comboBox1", 1);
-            Seç("comboBox3", 2);
             ui.Form.BeginInvoke(new Action(() => ui.Alan<Button>("button1").PerformClick()));
             Form kutu = null;
             for (int i = 0; i < 50 && kutu == null; i++)
@@ -103,11 +99,31 @@ namespace Tests
                 kutu = ui.Oku(() => Application.OpenForms.Cast<Form>().FirstOrDefault(f => f != ui.Form));
             }
             Assert.NotNull(kutu);
-            Assert.Equal("1.arenada kaç maç kazanılması gerektiğini yazınız", kutu.GetType().GetField("msgbox_text",
-                System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).GetValue(kutu));
+            string metin = (string)kutu.GetType().GetField("msgbox_text",
+                System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).GetValue(kutu);
             ui.Yap(kutu.Close);
+            return metin;
+        }
+
+        [Fact]
+        public void Baslat_eksik_veya_gecersiz_ayari_kutuyla_sorar()
+        {
+            Yaz("comboBox7", "0");
+            Yaz("comboBox10", "0");
+            Seç("comboBox1", 1);
+            Seç("comboBox3", 2);
+            Assert.Equal("1.arenada kaç maç kazanılması gerektiğini yazınız", BaşlatKutusu());
             Assert.True(Açık("button1"));
             Assert.False(Açık("button2"));
+
+            Yaz("comboBox7", "1");
+            ui.Yap(() => ui.Alan<CheckBox>("checkBox1").Checked = true);
+            Yaz("comboBox26", "5");
+            Yaz("comboBox25", "3");
+            Yaz("comboBox28", "1");
+            Yaz("comboBox27", "2");
+            Assert.Equal("Maç sayısına göre bekleme modunu kullanmak için maç sayısı ve bekleme süresi kutularını doldurunuz", BaşlatKutusu());
+            Assert.True(Açık("panel6") && Açık("button1"));
         }
 
         [Fact]
@@ -123,6 +139,7 @@ namespace Tests
             TaramaBaşladı();
             Yaz("label79", "3");
             Tıkla("button2");
+            Assert.True(ui.Alan<Thread>("_thread1").IsBackground);
             Assert.True(Açık("comboBox1") && Açık("comboBox2") && Açık("comboBox3") && Açık("comboBox4") && Açık("panel6") && Açık("button1"));
             Assert.False(Açık("button2"));
             Assert.Equal("0", Metin("label79"));

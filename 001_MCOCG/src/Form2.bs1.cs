@@ -430,10 +430,10 @@ namespace MCOCG
             }
             else
             {
-                // All four pause boxes must be non-empty, but their content is not checked for
-                // numbers here. sttksfrl and sttksfrl2 convert them with Convert.ToInt32, which
-                // throws on non-numeric text.
-                if (comboBox25.Text == "" || comboBox26.Text == "" || comboBox27.Text == "" || comboBox28.Text == "")
+                // The four pause boxes must hold whole numbers, each lower bound at most its upper
+                // bound, as sttksfrl and sttksfrl2 draw from them.
+                if (!int.TryParse(comboBox26.Text, out int enAz) || !int.TryParse(comboBox25.Text, out int enÇok) || enAz > enÇok
+                    || !int.TryParse(comboBox28.Text, out int beklemeEnAz) || !int.TryParse(comboBox27.Text, out int beklemeEnÇok) || beklemeEnAz > beklemeEnÇok)
                 {
                     MessageBox.Show("Maç sayısına göre bekleme modunu kullanmak için maç sayısı ve bekleme süresi kutularını doldurunuz");
                 }
@@ -709,8 +709,8 @@ namespace MCOCG
         }
         /// <summary>
         /// Does the same resets as sttksfrl, but without stopping the timers or checking the game,
-        /// so Stop never launches the game. With checkBox1 set, it still draws new random values,
-        /// so Stop throws if a pause box holds non-numeric text.
+        /// so Stop never launches the game. With checkBox1 set, it still draws new random values
+        /// from the pause boxes that Start accepted.
         /// </summary>
         public void sttksfrl2()
         {
@@ -802,8 +802,8 @@ namespace MCOCG
             button1.Enabled = true;
             comboBox5.Enabled = true;
             comboBox6.Enabled = true;
-            // comboBox4 is re-enabled only when comboBox2 is not at index 0, matching the controls
-            // that Start locked.
+            // comboBox4 is re-enabled only when comboBox2 is not at index 0: with no 2nd arena,
+            // comboBox2's handler keeps it disabled.
             if (comboBox2.SelectedIndex != 0)
             {
                 comboBox1.Enabled = true;
@@ -832,26 +832,30 @@ namespace MCOCG
         }
 
         /// <summary>
-        /// The threads are suspended, not ended. A suspended thread stays alive and stays where it
-        /// stopped. Only the saatli thread last stored in slp is suspended; earlier ones started by
-        /// dng or bsl are not touched here.
+        /// The threads are suspended, not ended. A suspended thread stays where it stopped until the
+        /// program closes; as a background thread it does not keep the program open. Only the
+        /// saatli thread last stored in slp is suspended; earlier ones started by dng or bsl are not
+        /// touched here.
         /// </summary>
         private void therdr()
         {
             // _thread1 null veya başlatılmamış olsa bile, belirli bir iş parçacığı varsa askıya al
             if (_thread1 != null && _thread1.IsAlive)
             {
+                _thread1.IsBackground = true;
                 _thread1.Suspend();
             }
 
             if (_thread3 != null && _thread3.IsAlive)
             {
+                _thread3.IsBackground = true;
                 _thread3.Suspend();
             }
 
             // slp durumunu doğrudan kontrol et
             if (slp != null && slp.IsAlive)
             {
+                slp.IsBackground = true;
                 slp.Suspend();
             }
         }
@@ -1181,6 +1185,8 @@ namespace MCOCG
         public bool SearchMtıkBölge(string Class1, string windowTitle, Bitmap imgTargetPath, double accuracy,
        int x, int y, int width, int height)
         {
+            Bitmap croppedBitmap = null;
+            Image<Bgr, byte> sourceImage = null, targetImage = null;
             try
             {
                 // While dovuste is set, every search reports no match without capturing the
@@ -1224,27 +1230,30 @@ namespace MCOCG
                 Rectangle cropArea = new Rectangle(safeX, safeY, safeWidth, safeHeight);
                 // The crop becomes a separate bitmap here, so fullBitmap can be disposed right
                 // after.
-                Bitmap croppedBitmap = fullBitmap.Clone(cropArea, fullBitmap.PixelFormat);
+                croppedBitmap = fullBitmap.Clone(cropArea, fullBitmap.PixelFormat);
 
                 // 5. Kapsamlı nesneleri temizle
                 fullBitmap.Dispose();
 
                 // 6. Hedef görüntüyü ve kırpılmış alanı OpenCV uyumlu hale getir
-                Image<Bgr, byte> sourceImage = new Image<Bgr, byte>(croppedBitmap);
+                sourceImage = new Image<Bgr, byte>(croppedBitmap);
                 // imgTargetPath is never disposed in this method. Callers pass the same template
                 // bitmaps on every pass.
-                Image<Bgr, byte> targetImage = new Image<Bgr, byte>(imgTargetPath);
+                targetImage = new Image<Bgr, byte>(imgTargetPath);
 
                 // 7. PictureBox'ları güncelle (varsa)
-                if (pictureBox9.Image != null)
-                    pictureBox9.Image.Dispose();
-                // Each preview gets its own clone, and the previous image is disposed first, so
-                // repeated calls do not pile up bitmaps in the picture boxes.
-                pictureBox9.Image = (Image)imgTargetPath.Clone();
+                this.Invoke(new Action(() =>
+                {
+                    if (pictureBox9.Image != null)
+                        pictureBox9.Image.Dispose();
+                    // Each preview gets its own clone, and the previous image is disposed first, so
+                    // repeated calls do not pile up bitmaps in the picture boxes.
+                    pictureBox9.Image = (Image)imgTargetPath.Clone();
 
-                if (pictureBox8.Image != null)
-                    pictureBox8.Image.Dispose();
-                pictureBox8.Image = (Image)croppedBitmap.Clone();
+                    if (pictureBox8.Image != null)
+                        pictureBox8.Image.Dispose();
+                    pictureBox8.Image = (Image)croppedBitmap.Clone();
+                }));
 
                 // 8. Template matching işlemini gerçekleştir
                 using (Image<Gray, float> results = sourceImage.MatchTemplate(targetImage, TemplateMatchingType.CcoeffNormed))
@@ -1268,6 +1277,9 @@ namespace MCOCG
             catch (Exception ex)
             {
                 Console.WriteLine("Hata: " + ex.Message);
+                croppedBitmap?.Dispose();
+                sourceImage?.Dispose();
+                targetImage?.Dispose();
                 return false;
             }
         }
