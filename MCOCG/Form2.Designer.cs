@@ -1,6 +1,6 @@
 namespace MCOCG
 {
-    partial class Form2bs1
+    partial class Form2
     {
         private System.ComponentModel.IContainer components = null;
 
@@ -304,7 +304,7 @@ namespace MCOCG
             this.ClientSize = new System.Drawing.Size(884, 520);
             this.StartPosition = System.Windows.Forms.FormStartPosition.Manual;
             this.Location = new System.Drawing.Point(0, 0);
-            this.Name = "Form2bs1";
+            this.Name = "Form2";
             this.Text = "MCOCG";
             this.Controls.Add(this.label1);
             this.Controls.Add(this.comboBox1);

@@ -16,7 +16,7 @@ namespace Tests
     /// </summary>
     public class BotTests : IDisposable
     {
-        readonly Ui<Form2bs1> ui = new Ui<Form2bs1>(() => new Form2bs1());
+        readonly Ui<Form2> ui = new Ui<Form2>(() => new Form2());
 
         static string Yol(string göreli)
         {

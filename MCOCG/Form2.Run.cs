@@ -14,7 +14,7 @@ using Timer = System.Threading.Timer;
 
 namespace MCOCG
 {
-    public partial class Form2bs1 : System.Windows.Forms.Form
+    public partial class Form2 : System.Windows.Forms.Form
     {
         /// <summary>
         /// Stops the four countdown timers, hides their labels, and resets zfr22 and both win
