@@ -17,7 +17,7 @@ namespace MCOCG
     public partial class Form2 : System.Windows.Forms.Form
     {
         /// <summary>
-        /// Stops the four countdown timers, hides their labels, and resets zfr22 and both win
+        /// Stops the four timers, hides their labels, and resets zfr22 and both win
         /// labels. Disposing a System.Threading.Timer stops future ticks, but a tick already queued
         /// can still run its Invoke after this. The fields are set to null so that the null checks
         /// elsewhere see a stopped timer. Any exception is swallowed, so a failure part way through
@@ -28,26 +28,26 @@ namespace MCOCG
             try
             {
 
-                if (TheTimer555gs != null)
+                if (waitTimer != null)
                 {
-                    TheTimer555gs.Dispose();
-                    TheTimer555gs = null;
+                    waitTimer.Dispose();
+                    waitTimer = null;
                 }
                
-                if (TheTimer555 != null)
+                if (elapsedTimer != null)
                 {
-                    TheTimer555.Dispose();
-                    TheTimer555 = null;
+                    elapsedTimer.Dispose();
+                    elapsedTimer = null;
                 }
-                if (TheTimer55 != null)
+                if (limitTimer != null)
                 {
-                    TheTimer55.Dispose();
-                    TheTimer55 = null;
+                    limitTimer.Dispose();
+                    limitTimer = null;
                 }
-                if (TheTimer55gs != null)
+                if (waitEndTimer != null)
                 {
-                    TheTimer55gs.Dispose();
-                    TheTimer55gs = null;
+                    waitEndTimer.Dispose();
+                    waitEndTimer = null;
                 }
 
                 label23.Visible = false;
@@ -72,19 +72,19 @@ namespace MCOCG
         /// The minute count stops when the text in dakka equals the text in comboBox5. This is a
         /// string comparison, so "05" in the box never matches "5".
         /// </summary>
-        private void UpdateCountdown55()
+        private void UpdateMinuteLimit()
         {
             if (comboBox5.Text == dakka.Text)
             {
-                if (TheTimer555 != null)
+                if (elapsedTimer != null)
                 {
-                    TheTimer555.Dispose();
-                    TheTimer555 = null;
+                    elapsedTimer.Dispose();
+                    elapsedTimer = null;
                 }
-                if (TheTimer55 != null)
+                if (limitTimer != null)
                 {
-                    TheTimer55.Dispose();
-                    TheTimer55 = null;
+                    limitTimer.Dispose();
+                    limitTimer = null;
                 }
                 zmnsıf2();
                 label23.Visible = false;
@@ -99,12 +99,12 @@ namespace MCOCG
         /// update. Any exception is dropped, for example when the form handle is already gone, so
         /// the timer thread never throws.
         /// </summary>
-        public void Tick555hb(Object info)
+        public void TickElapsed(Object info)
         {
             // UI iş parçacığında tetikleyici ile UI öğelerini yeniden çiz
             try
             {
-                this.Invoke(new Action(UpdateCountdown555hb));
+                this.Invoke(new Action(UpdateElapsed));
             }
             catch (Exception)
             {
@@ -115,7 +115,7 @@ namespace MCOCG
         /// sanye counts seconds and rolls over into dakka at 60. After 60 ticks, sanye shows 0 and
         /// dakka shows 1.
         /// </summary>
-        private void UpdateCountdown555hb()
+        private void UpdateElapsed()
         {
             sayac1++;
             sanye.Text = sayac1.ToString();
@@ -127,12 +127,12 @@ namespace MCOCG
                 dakka.Text = dakika1.ToString();
             }
         }
-        public void Tick55hb(Object info)
+        public void TickHeroLimit(Object info)
         {
             // UI iş parçacığında tetikleyici ile UI öğelerini yeniden çiz
             try
             {
-                this.Invoke(new Action(UpdateCountdown55hb));
+                this.Invoke(new Action(UpdateHeroLimit));
             } 
             catch (Exception)
             {
@@ -140,23 +140,23 @@ namespace MCOCG
             }
         }
         /// <summary>
-        /// This is a fixed five-minute limit. When dakka reads "5", both countdown timers stop, the
+        /// This is a fixed five-minute limit. When dakka reads "5", both timers stop, the
         /// counters reset, and the worker threads are suspended and started again.
         /// </summary>
-        private void UpdateCountdown55hb()
+        private void UpdateHeroLimit()
         {
             int cfn = 5;
             if (dakka.Text == cfn.ToString())
             {
-                if (TheTimer555 != null)
+                if (elapsedTimer != null)
                 {
-                    TheTimer555.Dispose();
-                    TheTimer555 = null;
+                    elapsedTimer.Dispose();
+                    elapsedTimer = null;
                 }
-                if (TheTimer55 != null)
+                if (limitTimer != null)
                 {
-                    TheTimer55.Dispose();
-                    TheTimer55 = null;
+                    limitTimer.Dispose();
+                    limitTimer = null;
                 }
                 zmnsıf2();
                 label23.Visible = false;
@@ -185,12 +185,12 @@ namespace MCOCG
 
             }
         }
-        public void Tick6(Object info)
+        public void TickArenaSwitch(Object info)
         {
             // UI iş parçacığında tetikleyici ile UI öğelerini yeniden çiz
             try
             {
-                this.Invoke(new Action(UpdateCountdown6));
+                this.Invoke(new Action(UpdateArenaSwitch));
             }
             catch (Exception)
             {
@@ -201,12 +201,12 @@ namespace MCOCG
         /// The timer is one-shot: it disposes itself first so it cannot fire again, then restarts
         /// the worker. ikinciarena is set only after the new thread has already started.
         /// </summary>
-        private void UpdateCountdown6()
+        private void UpdateArenaSwitch()
         {
-            if (TheTimer6 != null)
+            if (arenaSwitchTimer != null)
             {
-                TheTimer6.Dispose();
-                TheTimer6 = null;
+                arenaSwitchTimer.Dispose();
+                arenaSwitchTimer = null;
             }
             therdr();
             therbsl();
@@ -757,7 +757,7 @@ namespace MCOCG
 
 
         /// <summary>
-        /// This is the Stop button. It stops the countdown timers, suspends the worker threads,
+        /// This is the Stop button. It stops the timers, suspends the worker threads,
         /// resets counters and the error fields, and re-enables setup. timerst disposes the same
         /// timers again, so the visible-label check only decides whether they stop before timer1 is
         /// disabled. therdr runs before sttksfrl2, so the workers are already paused when the
@@ -768,15 +768,15 @@ namespace MCOCG
 
             if (label23.Visible == true || label40.Visible == true)
             {
-                if (TheTimer555 != null)
+                if (elapsedTimer != null)
                 {
-                    TheTimer555.Dispose();
-                    TheTimer555 = null;
+                    elapsedTimer.Dispose();
+                    elapsedTimer = null;
                 }
-                if (TheTimer55 != null)
+                if (limitTimer != null)
                 {
-                    TheTimer55.Dispose();
-                    TheTimer55 = null;
+                    limitTimer.Dispose();
+                    limitTimer = null;
                 }
             }
             hata = 0;

@@ -218,7 +218,7 @@ namespace Tests
         {
             for (int i = 0; i < 60; i++)
             {
-                ui.Form.Tick555hb(null);
+                ui.Form.TickElapsed(null);
             }
             Assert.Equal("0", Metin("sanye"));
             Assert.Equal("1", Metin("dakka"));
@@ -230,11 +230,11 @@ namespace Tests
             Seç("comboBox3", 2);
             Yaz("comboBox5", "0");
             ui.Çağır("saatli");
-            Assert.NotNull(ui.Alan<object>("TheTimer555"));
+            Assert.NotNull(ui.Alan<object>("elapsedTimer"));
             Assert.True(ui.Oku(() => ui.Alan<Label>("dakka").Visible));
-            ui.Form.Tick55(null);
-            Assert.Null(ui.Alan<object>("TheTimer555"));
-            Assert.Null(ui.Alan<object>("TheTimer55"));
+            ui.Form.TickMinuteLimit(null);
+            Assert.Null(ui.Alan<object>("elapsedTimer"));
+            Assert.Null(ui.Alan<object>("limitTimer"));
             Assert.False(ui.Oku(() => ui.Alan<Label>("dakka").Visible));
         }
 
@@ -246,15 +246,15 @@ namespace Tests
             Yaz("comboBox7", "1");
             ui.Ata("zfr22", 1);
             ui.Çağır("saatli3");
-            System.Threading.Timer ikinci = ui.Alan<System.Threading.Timer>("TheTimer6");
+            System.Threading.Timer ikinci = ui.Alan<System.Threading.Timer>("arenaSwitchTimer");
             Assert.NotNull(ikinci);
             ikinci.Dispose();
-            ui.Ata("TheTimer6", null);
+            ui.Ata("arenaSwitchTimer", null);
 
             Seç("comboBox2", 0);
             ui.Yap(() => ui.Alan<Button>("button1").Enabled = false);
             ui.Çağır("saatli3");
-            Assert.Null(ui.Alan<object>("TheTimer6"));
+            Assert.Null(ui.Alan<object>("arenaSwitchTimer"));
             Assert.True(Açık("button1"));
         }
 
@@ -266,10 +266,10 @@ namespace Tests
             Yaz("label13", "2");
             Yaz("label79", "1");
             ui.Çağır("saatli3");
-            Assert.Null(ui.Alan<object>("TheTimer555gs"));
+            Assert.Null(ui.Alan<object>("waitTimer"));
             Yaz("label79", "2");
             ui.Çağır("saatli3");
-            Assert.NotNull(ui.Alan<object>("TheTimer555gs"));
+            Assert.NotNull(ui.Alan<object>("waitTimer"));
             Assert.True(ui.Oku(() => ui.Alan<Label>("label55").Visible));
 
             Yaz("label32", "0");
@@ -277,8 +277,8 @@ namespace Tests
             Yaz("comboBox25", "4");
             Yaz("comboBox28", "5");
             Yaz("comboBox27", "6");
-            ui.Form.Tick55gs(null);
-            Assert.Null(ui.Alan<object>("TheTimer555gs"));
+            ui.Form.TickWaitEnd(null);
+            Assert.Null(ui.Alan<object>("waitTimer"));
             Assert.False(ui.Oku(() => ui.Alan<Label>("label55").Visible));
             Assert.Equal(new[] { "0", "3", "5" }, new[] { Metin("label79"), Metin("label13"), Metin("label32") });
             TaramaBaşladı();
