@@ -17,7 +17,7 @@ namespace MCOCG
     public partial class Form2 : System.Windows.Forms.Form
     {
         /// <summary>
-        /// Stops the four timers, hides their labels, and resets zfr22 and both win
+        /// Stops the four timers, hides their labels, and resets kazanma1 and both win
         /// labels. Disposing a System.Threading.Timer stops future ticks, but a tick already queued
         /// can still run its Invoke after this. The fields are set to null so that the null checks
         /// elsewhere see a stopped timer. Any exception is swallowed, so a failure part way through
@@ -56,7 +56,7 @@ namespace MCOCG
                 sanye.Visible = false;
                 label40.Visible = false;
 
-                zfr22 = 0;
+                kazanma1 = 0;
                 kazandı2.Text = "0";
                 kazandı22.Text = "0";
             }
@@ -686,7 +686,7 @@ namespace MCOCG
             label55.Visible = false;
             saniyegs.Visible = false;
             dakikags.Visible = false;
-            kzn22 = 0;
+            kazanma2 = 0;
             kazandı22.Text = "0";
             timerst();
 
@@ -747,7 +747,7 @@ namespace MCOCG
             label55.Visible = false;
             saniyegs.Visible = false;
             dakikags.Visible = false;
-            kzn22 = 0;
+            kazanma2 = 0;
             kazandı22.Text = "0";
             krstlok = 0;
             ittiyardmok = 0;
@@ -834,8 +834,8 @@ namespace MCOCG
         /// <summary>
         /// The threads are suspended, not ended. A suspended thread stays where it stopped until the
         /// program closes; as a background thread it does not keep the program open. Only the
-        /// saatli thread last stored in slp is suspended; earlier ones started by dng or bsl are not
-        /// touched here.
+        /// thread last stored in kontrolThread is suspended; earlier ones started by dng or bsl are
+        /// not touched here.
         /// </summary>
         private void therdr()
         {
@@ -852,17 +852,17 @@ namespace MCOCG
                 _thread3.Suspend();
             }
 
-            // slp durumunu doğrudan kontrol et
-            if (slp != null && slp.IsAlive)
+            // kontrolThread durumunu doğrudan kontrol et
+            if (kontrolThread != null && kontrolThread.IsAlive)
             {
-                slp.IsBackground = true;
-                slp.Suspend();
+                kontrolThread.IsBackground = true;
+                kontrolThread.Suspend();
             }
         }
 
         /// <summary>
         /// This is the worker entry, started by therbsl on _thread1. It loads the template images,
-        /// opens the game if it is not running, starts two saatli4 threads 1.5 s apart, then runs
+        /// opens the game if it is not running, starts two oyunKontrol threads 1.5 s apart, then runs
         /// dng on the same thread. It returns only when dng does.
         /// </summary>
         public void bsl()
@@ -894,8 +894,8 @@ namespace MCOCG
                 Thread.Sleep(2000);
                 for (int i = 1; i <= 2; i++)
                 {
-                    slp = new System.Threading.Thread(saatli4);
-                    slp.Start();
+                    kontrolThread = new System.Threading.Thread(oyunKontrol);
+                    kontrolThread.Start();
                     Thread.Sleep(1500);
                 }
                 dng();
@@ -909,8 +909,8 @@ namespace MCOCG
         }
 
         /// <summary>
-        /// This is the main scan loop. Each pass starts a fresh saatli3 thread, then checks a fixed
-        /// list of screens in order and acts on every one that matches, so several branches can
+        /// This is the main scan loop. Each pass starts a fresh hedefKontrol thread, then checks a
+        /// fixed list of screens in order and acts on every one that matches, so several branches can
         /// fire in one pass. The loop is left only through the return in the battle-menu check or
         /// through an exception.
         /// </summary>
@@ -923,12 +923,12 @@ namespace MCOCG
             }));
             try
             {
-                // Three saatli threads are started 1.1 s apart before the loop. slp keeps only the
-                // last one, so therdr can suspend only that one.
+                // Three saatli threads are started 1.1 s apart before the loop. kontrolThread keeps
+                // only the last one, so therdr can suspend only that one.
                 for (int i = 1; i <= 3; i++)
                 {
-                    slp = new System.Threading.Thread(saatli);
-                    slp.Start();
+                    kontrolThread = new System.Threading.Thread(saatli);
+                    kontrolThread.Start();
                     Thread.Sleep(1100);
                 }
             }
@@ -945,11 +945,11 @@ namespace MCOCG
                 {
                     try
                     {
-                        // A new saatli3 thread starts on every pass without waiting for the
-                        // previous one. slp is overwritten each time, so only the newest is
+                        // A new hedefKontrol thread starts on every pass without waiting for the
+                        // previous one. kontrolThread is overwritten each time, so only the newest is
                         // reachable.
-                        slp = new System.Threading.Thread(saatli3); // Yeni bir thread başlat
-                        slp.Start();
+                        kontrolThread = new System.Threading.Thread(hedefKontrol); // Yeni bir thread başlat
+                        kontrolThread.Start();
                     }
                     catch (Exception)
                     {
@@ -962,7 +962,7 @@ namespace MCOCG
                             richTextBox1.SelectedText = " ====> Dövüş" + Environment.NewLine;
                             richTextBox1.ScrollToCaret();
                         }));
-                        dvs1();
+                        dövüş();
                     }
 
                     // 1.2 - Savaş butonu arama
@@ -1165,10 +1165,10 @@ namespace MCOCG
             }
             catch (Exception)
             {
-                // After an exception the loop is not resumed. One more saatli3 thread is started
+                // After an exception the loop is not resumed. One more hedefKontrol thread is started
                 // and dng returns.
-                slp = new System.Threading.Thread(saatli3);
-                slp.Start();
+                kontrolThread = new System.Threading.Thread(hedefKontrol);
+                kontrolThread.Start();
             }
         }
 

@@ -206,10 +206,10 @@ namespace Tests
         [Fact]
         public void Dovus_oynanan_arenaya_bir_mac_ve_galibiyet_sayar()
         {
-            ui.Çağır("dvs1");
+            ui.Çağır("dövüş");
             Assert.Equal(new[] { "1", "1", "0" }, new[] { Metin("label79"), Metin("kazandı2"), Metin("kazandı22") });
             ui.Ata("ikinciarena", true);
-            ui.Çağır("dvs1");
+            ui.Çağır("dövüş");
             Assert.Equal(new[] { "2", "1", "1" }, new[] { Metin("label79"), Metin("kazandı2"), Metin("kazandı22") });
         }
 
@@ -244,8 +244,8 @@ namespace Tests
             Seç("comboBox3", 2);
             Seç("comboBox2", 1);
             Yaz("comboBox7", "1");
-            ui.Ata("zfr22", 1);
-            ui.Çağır("saatli3");
+            ui.Ata("kazanma1", 1);
+            ui.Çağır("hedefKontrol");
             System.Threading.Timer ikinci = ui.Alan<System.Threading.Timer>("arenaSwitchTimer");
             Assert.NotNull(ikinci);
             ikinci.Dispose();
@@ -253,7 +253,7 @@ namespace Tests
 
             Seç("comboBox2", 0);
             ui.Yap(() => ui.Alan<Button>("button1").Enabled = false);
-            ui.Çağır("saatli3");
+            ui.Çağır("hedefKontrol");
             Assert.Null(ui.Alan<object>("arenaSwitchTimer"));
             Assert.True(Açık("button1"));
         }
@@ -265,10 +265,10 @@ namespace Tests
             ui.Yap(() => ui.Alan<CheckBox>("checkBox1").Checked = true);
             Yaz("label13", "2");
             Yaz("label79", "1");
-            ui.Çağır("saatli3");
+            ui.Çağır("hedefKontrol");
             Assert.Null(ui.Alan<object>("waitTimer"));
             Yaz("label79", "2");
-            ui.Çağır("saatli3");
+            ui.Çağır("hedefKontrol");
             Assert.NotNull(ui.Alan<object>("waitTimer"));
             Assert.True(ui.Oku(() => ui.Alan<Label>("label55").Visible));
 
@@ -309,7 +309,7 @@ namespace Tests
             {
                 Process.Start(new ProcessStartInfo("pkill", "-f " + program) { UseShellExecute = false }).WaitForExit();
             }
-            Thread[] işler = new[] { "_thread1", "slp" }.Select(ad => ui.Alan<Thread>(ad)).Where(iş => iş != null && iş.IsAlive).ToArray();
+            Thread[] işler = new[] { "_thread1", "kontrolThread" }.Select(ad => ui.Alan<Thread>(ad)).Where(iş => iş != null && iş.IsAlive).ToArray();
             if (işler.Length > 0)
             {
                 Bitmap menü = new Bitmap(1280, 720);
