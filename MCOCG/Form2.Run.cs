@@ -2,7 +2,6 @@ using Emgu.CV;
 using Emgu.CV.CvEnum;
 using Emgu.CV.Structure;
 using Emgu.CV.Util;
-using Hotkeys;
 using System;
 using System.Drawing;
 using System.Drawing.Imaging;
@@ -145,8 +144,7 @@ namespace MCOCG
         /// </summary>
         private void UpdateHeroLimit()
         {
-            int cfn = 5;
-            if (dakka.Text == cfn.ToString())
+            if (dakka.Text == "5")
             {
                 if (elapsedTimer != null)
                 {
@@ -653,31 +651,19 @@ namespace MCOCG
         {
             if (checkBox1.Checked == true)
             {
-                int startt1_rast1 = Convert.ToInt32(comboBox26.Text);
-                int finishh1_rast1 = Convert.ToInt32(comboBox25.Text);
+                int enAz = Convert.ToInt32(comboBox26.Text);
+                int enÇok = Convert.ToInt32(comboBox25.Text);
 
-                Random rnd_rast1 = new Random();
-
-                int result_rast1;
-                for (int i = 0; i < 1; ++i)
-                {
-                    result_rast1 = rnd_rast1.Next(startt1_rast1, finishh1_rast1);
-                    label13.Text = Convert.ToString(result_rast1);
-                }
+                Random rndMaç = new Random();
+                label13.Text = Convert.ToString(rndMaç.Next(enAz, enÇok));
 
                 // The second range uses the same rules, with comboBox28 as the lower bound and
                 // comboBox27 as the upper bound.
-                int startt1_rast21 = Convert.ToInt32(comboBox28.Text);
-                int finishh1_rast21 = Convert.ToInt32(comboBox27.Text);
+                int beklemeEnAz = Convert.ToInt32(comboBox28.Text);
+                int beklemeEnÇok = Convert.ToInt32(comboBox27.Text);
 
-                Random rnd_rast21 = new Random();
-
-                int result_rast21;
-                for (int i = 0; i < 1; ++i)
-                {
-                    result_rast21 = rnd_rast21.Next(startt1_rast21, finishh1_rast21);
-                    label32.Text = Convert.ToString(result_rast21);
-                }
+                Random rndBekleme = new Random();
+                label32.Text = Convert.ToString(rndBekleme.Next(beklemeEnAz, beklemeEnÇok));
             }
 
             label31.Visible = false;
@@ -716,29 +702,17 @@ namespace MCOCG
         {
             if (checkBox1.Checked == true)
             {
-                int startt1_rast1 = Convert.ToInt32(comboBox26.Text);
-                int finishh1_rast1 = Convert.ToInt32(comboBox25.Text);
+                int enAz = Convert.ToInt32(comboBox26.Text);
+                int enÇok = Convert.ToInt32(comboBox25.Text);
 
-                Random rnd_rast1 = new Random();
+                Random rndMaç = new Random();
+                label13.Text = Convert.ToString(rndMaç.Next(enAz, enÇok));
 
-                int result_rast1;
-                for (int i = 0; i < 1; ++i)
-                {
-                    result_rast1 = rnd_rast1.Next(startt1_rast1, finishh1_rast1);
-                    label13.Text = Convert.ToString(result_rast1);
-                }
+                int beklemeEnAz = Convert.ToInt32(comboBox28.Text);
+                int beklemeEnÇok = Convert.ToInt32(comboBox27.Text);
 
-                int startt1_rast21 = Convert.ToInt32(comboBox28.Text);
-                int finishh1_rast21 = Convert.ToInt32(comboBox27.Text);
-
-                Random rnd_rast21 = new Random();
-
-                int result_rast21;
-                for (int i = 0; i < 1; ++i)
-                {
-                    result_rast21 = rnd_rast21.Next(startt1_rast21, finishh1_rast21);
-                    label32.Text = Convert.ToString(result_rast21);
-                }
+                Random rndBekleme = new Random();
+                label32.Text = Convert.ToString(rndBekleme.Next(beklemeEnAz, beklemeEnÇok));
             }
 
             label31.Visible = false;
@@ -885,7 +859,7 @@ namespace MCOCG
                 {
                     this.Invoke(new Action(() =>
                     {
-                        richTextBox1.SelectedText = " ====> Oyun açık. Bot başlıyor..". ToString() + Environment.NewLine;
+                        richTextBox1.SelectedText = " ====> Oyun açık. Bot başlıyor.." + Environment.NewLine;
                     }));
 
                 }
@@ -937,8 +911,7 @@ namespace MCOCG
 
             }
             dngü = 0;
-            string chmp;
-            chmp = "Champions";
+            string chmp = "Champions";
             try
             {
                 while (true)
@@ -1176,13 +1149,13 @@ namespace MCOCG
 
 
         /// <summary>
-        /// Checks whether imgTargetPath appears inside one rectangle of the current visible
+        /// Checks whether img appears inside one rectangle of the current visible
         /// capture, and returns true when the best normalized-correlation score is above accuracy.
         /// x and y give the top-left corner, while width and height are sizes rather than right and
         /// bottom edges. Every exception ends in false, including a template larger than the
         /// clipped region, so a caller cannot tell "not on screen" apart from "search failed".
         /// </summary>
-        public bool SearchMtıkBölge(string Class1, string windowTitle, Bitmap imgTargetPath, double accuracy,
+        public bool SearchMtıkBölge(string className, string windowTitle, Bitmap img, double accuracy,
        int x, int y, int width, int height)
         {
             Bitmap croppedBitmap = null;
@@ -1192,7 +1165,6 @@ namespace MCOCG
                 // While dovuste is set, every search reports no match without capturing the
                 // screen. The whole scan loop in dng then goes idle.
                 if (dovuste) return false;
-                IntPtr windowHandle = FindWindow(Class1, windowTitle);
 
                 // 1. Window'un şu anki ekran görüntüsünü al
                 Bitmap fullBitmap = PixelSearcher.CaptureVisibleRegion();
@@ -1237,9 +1209,9 @@ namespace MCOCG
 
                 // 6. Hedef görüntüyü ve kırpılmış alanı OpenCV uyumlu hale getir
                 sourceImage = new Image<Bgr, byte>(croppedBitmap);
-                // imgTargetPath is never disposed in this method. Callers pass the same template
+                // img is never disposed in this method. Callers pass the same template
                 // bitmaps on every pass.
-                targetImage = new Image<Bgr, byte>(imgTargetPath);
+                targetImage = new Image<Bgr, byte>(img);
 
                 // 7. PictureBox'ları güncelle (varsa)
                 this.Invoke(new Action(() =>
@@ -1248,7 +1220,7 @@ namespace MCOCG
                         pictureBox9.Image.Dispose();
                     // Each preview gets its own clone, and the previous image is disposed first, so
                     // repeated calls do not pile up bitmaps in the picture boxes.
-                    pictureBox9.Image = (Image)imgTargetPath.Clone();
+                    pictureBox9.Image = (Image)img.Clone();
 
                     if (pictureBox8.Image != null)
                         pictureBox8.Image.Dispose();
