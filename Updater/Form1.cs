@@ -66,24 +66,24 @@ namespace Updater
                 string exePath = Path.Combine(installPath, "MCOCG.exe");
                 if (File.Exists(exePath)) File.Delete(exePath);
 
-                string exePath2 = Path.Combine(installPath, "Kurtarma.exe");
-                if (File.Exists(exePath2)) File.Delete(exePath2);
+                string recoveryExePath = Path.Combine(installPath, "Kurtarma.exe");
+                if (File.Exists(recoveryExePath)) File.Delete(recoveryExePath);
 
                 lblStatus.Text = "Yeni dosya çıkarılıyor...";
-                string klasör = Path.GetFullPath(installPath + Path.DirectorySeparatorChar);
-                using (ZipArchive arşiv = ZipFile.OpenRead(zipPath))
+                string installDir = Path.GetFullPath(installPath + Path.DirectorySeparatorChar);
+                using (ZipArchive archive = ZipFile.OpenRead(zipPath))
                 {
-                    foreach (ZipArchiveEntry dosya in arşiv.Entries)
+                    foreach (ZipArchiveEntry entry in archive.Entries)
                     {
-                        string hedef = Path.GetFullPath(Path.Combine(klasör, dosya.FullName));
-                        if (!hedef.StartsWith(klasör, StringComparison.OrdinalIgnoreCase))
+                        string entryPath = Path.GetFullPath(Path.Combine(installDir, entry.FullName));
+                        if (!entryPath.StartsWith(installDir, StringComparison.OrdinalIgnoreCase))
                         {
-                            throw new IOException(dosya.FullName + " kurulum klasörünün dışına çıkıyor.");
+                            throw new IOException(entry.FullName + " kurulum klasörünün dışına çıkıyor.");
                         }
-                        Directory.CreateDirectory(Path.GetDirectoryName(hedef));
-                        if (dosya.Name != "")
+                        Directory.CreateDirectory(Path.GetDirectoryName(entryPath));
+                        if (entry.Name != "")
                         {
-                            dosya.ExtractToFile(hedef, true);
+                            entry.ExtractToFile(entryPath, true);
                         }
                     }
                 }
