@@ -85,7 +85,7 @@ namespace MCOCG
                     limitTimer.Dispose();
                     limitTimer = null;
                 }
-                zmnsıf2();
+                zmnsıf();
                 label23.Visible = false;
                 dakka.Visible = false;
                 label60.Visible = false;
@@ -156,7 +156,7 @@ namespace MCOCG
                     limitTimer.Dispose();
                     limitTimer = null;
                 }
-                zmnsıf2();
+                zmnsıf();
                 label23.Visible = false;
                 label40.Visible = false;
                 label60.Visible = false;
@@ -169,7 +169,7 @@ namespace MCOCG
             }
         }
 
-        private void zmnsıf2()
+        private void zmnsıf()
         {
             try
             {
